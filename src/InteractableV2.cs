@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class InteractableV2 : MonoBehaviour
+{
+    Animator actionAnimator;
+    Ingredient ingreditentController;
+    // Start is called before the first frame update
+    void Start()
+    {
+        actionAnimator = this.GetComponentInParent<Animator>();
+        ingreditentController = this.GetComponentInParent<Ingredient>();
+    }
+
+    public void Click()
+    {
+        // Speed 0 marks the Animator as idle. Clicks while it runs are ignored, so Convert runs
+        // once per run.
+        if (actionAnimator.speed == 0)
+        {
+        actionAnimator.speed = 1;
+        ingreditentController.Convert(this.gameObject.GetComponent<AudioSource>());
+        }
+    }
+}
