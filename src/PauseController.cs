@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class PauseController : MonoBehaviour
+{
+    public bool inInstructions;
+
+    void Update()
+    {
+        // Cancel opens and closes the pause menu, but not while the instructions opened from it
+        // are shown: there it closes them.
+        if (Input.GetButtonDown("Cancel") && !inInstructions)
+        {
+            Canvas canvas = this.gameObject.GetComponent<Canvas>();
+            canvas.enabled = !canvas.enabled;
+            // Game time stops while the menu is open.
+            Time.timeScale = canvas.enabled ? 0 : 1;
+        }
+    }
+}
