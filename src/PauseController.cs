@@ -6,8 +6,8 @@ public class PauseController : MonoBehaviour
 
     void Update()
     {
-        // Cancel opens and closes the pause menu, but not while the instructions opened from it
-        // are shown: there it closes them.
+        // Cancel opens and closes the pause menu, except while the instructions opened from it are
+        // shown; their own Cancel closes them.
         if (Input.GetButtonDown("Cancel") && !inInstructions)
         {
             Canvas canvas = this.gameObject.GetComponent<Canvas>();
