@@ -22,9 +22,10 @@ public class PlayerData : MonoBehaviour
             return;
         }
         kept = this;
-        if (File.Exists(SavePath()))
+        string path = SavePath();
+        if (File.Exists(path))
         {
-            playerData = JsonUtility.FromJson<PlayerSaveData>(File.ReadAllText(SavePath()));
+            playerData = JsonUtility.FromJson<PlayerSaveData>(File.ReadAllText(path));
         } else
         {
             playerData = new PlayerSaveData();

@@ -129,8 +129,12 @@ namespace UnityEngine
         /// </summary>
         static void Step(Coroutine routine)
         {
-            if (!routine.owner) routines.Remove(routine);
-            if (!routine.owner || Time.time + 1e-4f < routine.resumeTime) return;
+            if (!routine.owner)
+            {
+                routines.Remove(routine);
+                return;
+            }
+            if (Time.time + 1e-4f < routine.resumeTime) return;
             while (routine.stack.Count > 0)
             {
                 IEnumerator top = routine.stack.Peek();

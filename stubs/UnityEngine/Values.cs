@@ -96,10 +96,11 @@ namespace UnityEngine
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        static readonly JsonSerializerOptions indented = new JsonSerializerOptions(options) { WriteIndented = true };
 
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
         public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions(options) { WriteIndented = prettyPrint });
+        public static string ToJson(object obj, bool prettyPrint) => JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? indented : options);
     }
 
     public enum CursorMode { Auto }
