@@ -3,12 +3,12 @@ using UnityEngine;
 public class InteractableV2 : MonoBehaviour
 {
     Animator actionAnimator;
-    Ingredient ingreditentController;
+    Ingredient ingredientController;
     // Start is called before the first frame update
     void Start()
     {
         actionAnimator = this.GetComponentInParent<Animator>();
-        ingreditentController = this.GetComponentInParent<Ingredient>();
+        ingredientController = this.GetComponentInParent<Ingredient>();
     }
 
     public void Click()
@@ -18,7 +18,7 @@ public class InteractableV2 : MonoBehaviour
         if (actionAnimator.speed == 0)
         {
         actionAnimator.speed = 1;
-        ingreditentController.Convert(this.gameObject.GetComponent<AudioSource>());
+        ingredientController.Convert(this.gameObject.GetComponent<AudioSource>());
         }
     }
 }

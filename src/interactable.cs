@@ -9,13 +9,13 @@ public class interactable : MonoBehaviour
     float swapTime;
 
     Animation actionAnimation;
-    Ingredient ingreditentController;
+    Ingredient ingredientController;
     Material outline;
     // Start is called before the first frame update
     void Start()
     {
         actionAnimation = this.GetComponentInParent<Animation>();
-        ingreditentController = this.GetComponentInParent<Ingredient>();
+        ingredientController = this.GetComponentInParent<Ingredient>();
         MeshRenderer mesh = this.gameObject.GetComponent<MeshRenderer>();
         // The outline material is expected in slot 1. A mesh with a single material gets no
         // pulsing outline.
@@ -30,7 +30,7 @@ public class interactable : MonoBehaviour
         if (outline) {
             // The outline pulses only while the Ingredient holds a croissant. Otherwise its width
             // is forced to 0.
-            if (ingreditentController.croissant) {
+            if (ingredientController.croissant) {
                 if (swapTime < Time.time) {
                 outline.SetFloat("_Outline", Mathf.Lerp(outlineMinWidth, outlineMaxWidth, Mathf.PingPong(Time.time, 1)));
                 swapTime = Time.time + swapInterval;
@@ -52,7 +52,7 @@ public class interactable : MonoBehaviour
         if (!actionAnimation.isPlaying)
         {
             actionAnimation.Play();
-            ingreditentController.Convert(this.gameObject.GetComponent<AudioSource>());
+            ingredientController.Convert(this.gameObject.GetComponent<AudioSource>());
         }
     }
 
