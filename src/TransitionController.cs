@@ -24,11 +24,11 @@ public class TransitionController : MonoBehaviour {
 
 		
 	void Start () {
-		GameObject gameController = GameObject.FindGameObjectWithTag ("Settings"); //Retrieve GameController GameObject
-		settings = gameController.GetComponent<Settings>(); //Retrieve Settings
+		GameObject settingsObject = GameObject.FindGameObjectWithTag ("Settings"); //Retrieve Settings GameObject
+		settings = settingsObject.GetComponent<Settings>(); //Retrieve Settings
 		// Keep the Settings object alive across the scene load so the next scene can still read
 		// it. Return destroys it before loading the menu.
-		DontDestroyOnLoad (gameController);
+		DontDestroyOnLoad (settingsObject);
 		levelTitle.text = settings.levelName;
 		StartCoroutine (WriteDescription(settings.description));
 		startObject.SetActive (false);
