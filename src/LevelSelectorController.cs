@@ -34,7 +34,7 @@ public class LevelSelectorController : MonoBehaviour
             Debug.Log(dataAsJson);
         }
         levels = JsonHelper.FromJson<Level>(dataAsJson);
-        int lastRewardCode =-1;
+        int lastCompletedIndex =-1;
 
         for (int i = 0; i < levels.Length; i++)
         {
@@ -42,16 +42,16 @@ public class LevelSelectorController : MonoBehaviour
                 currentLevel=i;
             }
             if(levels[i].code==playerData.lastCompletedLevel){
-                lastRewardCode=i;
+                lastCompletedIndex=i;
             }
         }
         // Progress moves forward only; a completed level earlier than the saved one leaves
         // progress and milestones untouched.
-        if(lastRewardCode > currentLevel){
-            currentLevel=lastRewardCode;
+        if(lastCompletedIndex > currentLevel){
+            currentLevel=lastCompletedIndex;
             playerData.playerData.latestCode=playerData.lastCompletedLevel;
             // Milestones are keyed by the level's index in the list, not by its code.
-            switch(lastRewardCode)
+            switch(lastCompletedIndex)
             {
                 case 0:
                     playerData.playerData.firstCampaignComplete=true;
